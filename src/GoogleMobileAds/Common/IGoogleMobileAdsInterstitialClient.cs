@@ -1,0 +1,16 @@
+#region
+
+
+#endregion
+
+namespace GoogleMobileAds.Common
+{
+    interface IGoogleMobileAdsInterstitialClient
+    {
+        void CreateInterstitialAd(string adUnitId);
+        void LoadAd(GoogleMobileAds.Api.AdRequest request);
+        bool IsLoaded();
+        void ShowInterstitial();
+        void DestroyInterstitial();
+    }
+}
