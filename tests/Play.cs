@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Leaderboard;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the player does: a fresh prefs file, its own leaderboard server, the scene
+/// table, the Splash scene. A test then taps, waits and reads the screen as a user would.
+/// </summary>
+public class Play : IDisposable
+{
+    readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+    public readonly LeaderboardServer Server = new LeaderboardServer();
+
+    public Play(int seed = 1)
+    {
+        Environment.SetEnvironmentVariable(PlayerPrefs.FileSetting, prefs);
+        Environment.SetEnvironmentVariable(WWW.BaseSetting, Server.BaseUrl);
+        Driver.Scenes = Scenes.Table;
+        Restart(seed);
+    }
+
+    /// <summary>A new start of the game on the same phone: the prefs file stays.</summary>
+    public void Restart(int seed = 1)
+    {
+        Driver.Reset(seed);
+        Driver.Load("Splash");
+    }
+
+    public void Tap(float x, float y) => Program.Tap(x, y);
+    public void Drag(float x, float y, float dy) => Program.Drag(x, y, dy);
+    public void Wait(float seconds) => Program.Wait(seconds);
+    public void Back() => Driver.Frame(escape: true);
+
+    /// <summary>Waits frame by frame, up to a limit of game time, until the condition holds.</summary>
+    public bool WaitUntil(Func<bool> condition, float seconds)
+    {
+        for (int i = 0; i < seconds * 30; i++)
+        {
+            if (condition())
+                return true;
+            Driver.Frame();
+        }
+        return condition();
+    }
+
+    /// <summary>Taps the middle of the texture with this name; fails when it is not drawn.</summary>
+    public void TapTexture(string name)
+    {
+        var rect = Find(name) ?? throw new Xunit.Sdk.XunitException(name + " is not on screen: " + Screen());
+        Tap(rect.center.x, rect.center.y);
+    }
+
+    public Rect? Find(string name) => Driver.Draws.LastOrDefault(d => d.text == name)?.rect;
+    public bool Shows(string name) => Find(name) != null;
+    public string Screen() => string.Join("\n", Driver.Draws);
+    public List<string> Printed => Driver.Printed;
+
+    /// <summary>From the splash to the menu, answering the sound question.</summary>
+    public void ToMenu(bool sound = false)
+    {
+        Wait(4);
+        TapTexture(sound ? "Menu/Popup/yes" : "Menu/Popup/no");
+    }
+
+    public void Dispose()
+    {
+        Server.Dispose();
+        File.Delete(prefs);
+    }
+}
