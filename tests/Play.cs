@@ -52,13 +52,14 @@ public class Play : IDisposable
     /// <summary>Taps the middle of the texture with this name; fails when it is not drawn.</summary>
     public void TapTexture(string name)
     {
-        var rect = Find(name) ?? throw new Xunit.Sdk.XunitException(name + " is not on screen: " + Screen());
+        var rect = Find(name) ?? throw new Xunit.Sdk.XunitException(name + " is not on screen:\n" + ScreenText());
         Tap(rect.center.x, rect.center.y);
     }
 
     public Rect? Find(string name) => Driver.Draws.LastOrDefault(d => d.text == name)?.rect;
     public bool Shows(string name) => Find(name) != null;
-    public string Screen() => string.Join("\n", Driver.Draws);
+    public string ScreenText() => string.Join("\n", Driver.Draws);
+    public bool ShowsText(string text) => Driver.Draws.Any(d => d.text == text);
     public List<string> Printed => Driver.Printed;
 
     /// <summary>From the splash to the menu, answering the sound question.</summary>
@@ -66,6 +67,45 @@ public class Play : IDisposable
     {
         Wait(4);
         TapTexture(sound ? "Menu/Popup/yes" : "Menu/Popup/no");
+    }
+
+    /// <summary>From the menu into a run.</summary>
+    public void ToGamePlay(bool sound = false)
+    {
+        ToMenu(sound);
+        Back();
+        TapTexture("Menu/1");
+        Driver.Frame();
+    }
+
+    /// <summary>The girl's lane, 0 to 3 from the left, as Girl.SetPosition maps its two flags.</summary>
+    public static int GirlLane => Girl._mIsToggle ? (Girl._mIsFlip ? 2 : 1) : (Girl._mIsFlip ? 0 : 3);
+
+    static int Lane(Rect r) => (int)(r.center.x / (UnityEngine.Screen.width / 4));
+
+    /// <summary>
+    /// Plays frame by frame, up to the given game time, until done: taps the girl toward the lowest
+    /// falling object whose texture name starts with wanted and, unless cutters are wanted, away from
+    /// a cutter about to reach her.
+    /// </summary>
+    public bool Steer(string wanted, Func<bool> done, float seconds)
+    {
+        bool dodge = !"GamePlay/Cutters/".StartsWith(wanted);
+        for (float end = UnityEngine.Time.time + seconds; UnityEngine.Time.time < end && !done();)
+        {
+            var draws = Driver.Draws.ToList();
+            bool Danger(int lane) => dodge && draws.Any(d => d.text.StartsWith("GamePlay/Cutters/") && Lane(d.rect) == lane && d.rect.yMax > 380 && d.rect.yMax < 660);
+            int at = GirlLane;
+            var goal = draws.Where(d => d.text.StartsWith(wanted) && d.rect.yMax < 640).OrderByDescending(d => d.rect.y).FirstOrDefault();
+            int target = goal == null ? at : Lane(goal.rect);
+            if (Danger(target))
+                target = Enumerable.Range(0, 4).OrderBy(l => Math.Abs(l - at)).First(l => !Danger(l));
+            if (target != at)
+                Tap(target < at ? 10 : 470, 400);
+            else
+                Driver.Frame();
+        }
+        return done();
     }
 
     public void Dispose()
