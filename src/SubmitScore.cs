@@ -212,7 +212,7 @@ public class SubmitScore : MonoBehaviour
                 _AlertHeading = "Try again";
                 if (mCountry == "other" || mCountry == "Not Found" || mCountry == "OTHER" || mCountry == "Other")
                 {
-                    _AlertMessege = maxString12(RemoveSpaceAndOtherSymbol(FirstCharToUpper(mPlayerName))) + " has highest score " + mScore + ".\n\nNow its your turn :)";
+                    _AlertMessege = maxString12(RemoveSpaceAndOtherSymbol(FirstCharToUpper(mName))) + " has highest score " + mScore + ".\n\nNow its your turn :)";
                 }
                 else
                 {

@@ -31,7 +31,7 @@ public class MenuTests
         Assert.True(play.Shows("Menu/1"));
 
         play.Restart();
-        play.ToMenu(sound: true);
+        play.ToMenu(sound: true, keepRateUs: true);
         Assert.True(play.Shows("rateus/bg"));
         play.Back();
         Driver.Frame();
@@ -39,7 +39,7 @@ public class MenuTests
         Assert.Contains("sound Menu._Sound", play.Printed);
 
         play.Restart();
-        play.ToMenu();
+        play.ToMenu(keepRateUs: true);
         Assert.True(play.Shows("rateus/bg"));
     }
 
@@ -49,7 +49,7 @@ public class MenuTests
         using var play = new Play();
         play.ToMenu();
         play.Restart();
-        play.ToMenu();
+        play.ToMenu(keepRateUs: true);
         play.TapTexture("rateus/1");
         Assert.Contains("OpenURL market://details?id=" + AndroidPhone.PackageName, play.Printed);
         Assert.Equal(1000, PlayerPrefs.GetInt("rate"));
@@ -59,7 +59,7 @@ public class MenuTests
         Assert.True(play.Shows("Menu/1"));
 
         play.Restart();
-        play.ToMenu();
+        play.ToMenu(keepRateUs: true);
         Assert.False(play.Shows("rateus/bg"));
     }
 

@@ -63,20 +63,37 @@ public class Play : IDisposable
     public List<string> Printed => Driver.Printed;
 
     /// <summary>From the splash to the menu, answering the sound question.</summary>
-    public void ToMenu(bool sound = false)
+    public void ToMenu(bool sound = false, bool keepRateUs = false)
     {
         Wait(4);
         TapTexture(sound ? "Menu/Popup/yes" : "Menu/Popup/no");
+        if (Shows("rateus/bg") && !keepRateUs)
+        {
+            Back();
+            Driver.Frame();
+        }
     }
 
     /// <summary>From the menu into a run.</summary>
     public void ToGamePlay(bool sound = false)
     {
         ToMenu(sound);
-        Back();
         TapTexture("Menu/1");
         Driver.Frame();
     }
+
+    /// <summary>Plays a run that catches gifts up to the score, then meets cutters until the GameOver scene has started.</summary>
+    public void ToGameOver(int score)
+    {
+        ToGamePlay();
+        Steer("GamePlay/Gifts/", () => GameModel._mScore >= score, 120);
+        Steer("GamePlay/Cutters/", () => Driver.LoadedLevel == "GameOver", 120);
+        Driver.Frame();
+    }
+
+    /// <summary>An earlier player's submit to the leaderboard.</summary>
+    public static void Submit(string name, string country, int score) =>
+        new WWW("http://leaderboard.example/score/TopTenScore.aspx?Name=" + name + "&Country=" + country + "&Score=" + score);
 
     /// <summary>The girl's lane, 0 to 3 from the left, as Girl.SetPosition maps its two flags.</summary>
     public static int GirlLane => Girl._mIsToggle ? (Girl._mIsFlip ? 2 : 1) : (Girl._mIsFlip ? 0 : 3);
