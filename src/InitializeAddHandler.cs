@@ -16,9 +16,9 @@ public class InitializeAddHandler : MonoBehaviour {
 	// Set when a run ends, so the next results screen opens with the full-frame ad.
 	public static bool mIsAddsAtBegining = false;
 	public static bool mIsApplicationFullVersion = false;
-	public static string mApplicationCode = "free";
+	public static string mApplicationCode;
 	public static string mPackageName = ElnonorUtilityAndroid.GetPackageName();
-	public static string mBlockPageName = "TempleClimb";
+	public static string mBlockPageName = "templegame";
 	
 	public static void StartSkipFullAdd(AddPosition aPosition, string aLevel)
 	{

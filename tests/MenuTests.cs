@@ -54,7 +54,7 @@ public class MenuTests
         Assert.Contains("OpenURL market://details?id=" + AndroidPhone.PackageName, play.Printed);
         Assert.Equal(1000, PlayerPrefs.GetInt("rate"));
         play.TapTexture("rateus/2");
-        Assert.Contains(play.Printed, l => l.StartsWith("OpenURL mailto:") && l.Contains("subject=Feedback%20for%20Ganesha%20Temple%20Climb"));
+        Assert.Contains(play.Printed, l => l.StartsWith("OpenURL mailto:") && l.Contains("subject=Feedback%20for%20" + GameModel.PROJECT_NAME.Replace(" ", "%20")));
         Driver.Frame();
         Assert.True(play.Shows("Menu/1"));
 

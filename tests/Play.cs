@@ -60,7 +60,7 @@ public class Play : IDisposable
     public bool Shows(string name) => Find(name) != null;
     public string ScreenText() => string.Join("\n", Driver.Draws);
     public bool ShowsText(string text) => Driver.Draws.Any(d => d.text == text);
-    public List<string> Printed => Driver.Printed;
+    public IReadOnlyList<string> Printed => Driver.Printed;
 
     /// <summary>From the splash to the menu, answering the sound question.</summary>
     public void ToMenu(bool sound = false, bool keepRateUs = false)

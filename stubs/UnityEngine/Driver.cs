@@ -20,16 +20,26 @@ namespace UnityEngine
         /// <summary>Builds each scene by name, as Unity loads a scene file.</summary>
         public static Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         public static readonly List<GameObject> Objects = new List<GameObject>();
-        public static readonly List<string> Printed = new List<string>();
+        static readonly List<string> printed = new List<string>();
         public static string LoadedLevel { get; private set; }
         public static IReadOnlyList<Draw> Draws => draws;
+
+        /// <summary>Everything printed since the last reset; the game's music threads print too.</summary>
+        public static IReadOnlyList<string> Printed
+        {
+            get
+            {
+                lock (printLock)
+                    return printed.ToList();
+            }
+        }
 
         public static void Print(string line)
         {
             lock (printLock)
             {
                 Console.WriteLine(line);
-                Printed.Add(line);
+                printed.Add(line);
             }
         }
 
@@ -46,7 +56,8 @@ namespace UnityEngine
             Objects.Clear();
             routines.Clear();
             draws.Clear();
-            Printed.Clear();
+            lock (printLock)
+                printed.Clear();
             AndroidPhone.StartedIntents.Clear();
             pendingLevel = LoadedLevel = null;
             Time.frame = 0;
@@ -70,7 +81,7 @@ namespace UnityEngine
             if (Scenes.ContainsKey(name))
                 pendingLevel = name;
             else
-                Print($"Level '{name}' (-1) couldn't be loaded because it has not been added to the build settings.");
+                Print($"Level '{name}' couldn't be loaded because it has not been added to the build settings.");
         }
 
         /// <summary>Runs one frame: Start where due, Update, coroutines, OnGUI, end-of-frame coroutines, then a requested level load.</summary>
