@@ -17,10 +17,7 @@ public class AndroidTests
         ElnonorUtilityAndroid.ShareApUrl(Driver.Objects.Single(o => o.name == "Menu").GetComponent<Menu>());
         Assert.Empty(AndroidPhone.StartedIntents);
         Driver.Frame();
-        var intent = Assert.Single(AndroidPhone.StartedIntents);
-        Assert.Contains("act=android.intent.action.SEND typ=text/plain", intent);
-        Assert.Contains("android.intent.extra.SUBJECT=Game for You", intent);
-        Assert.Contains("android.intent.extra.TEXT=Hi! sharing you awesome game " + AndroidPhone.Label + ". https://market://details?id=" + AndroidPhone.PackageName, intent);
+        Play.AssertOneShareIntent();
     }
 
     [Fact]

@@ -88,10 +88,7 @@ public class MenuTests
         play.TapTexture("Menu/7");
         Assert.Contains("OpenURL http://store.example/UC.ASPX?type=2", play.Printed);
         Assert.Contains("OpenURL https://www.facebook.com/pages/Example-Games-Studio/100000000000000", play.Printed);
-        var intent = Assert.Single(AndroidPhone.StartedIntents);
-        Assert.Contains("act=android.intent.action.SEND typ=text/plain", intent);
-        Assert.Contains("SUBJECT=Game for You", intent);
-        Assert.Contains("TEXT=Hi! sharing you awesome game " + AndroidPhone.Label + ". https://market://details?id=" + AndroidPhone.PackageName, intent);
+        Play.AssertOneShareIntent();
     }
 
     [Fact]

@@ -91,6 +91,15 @@ public class Play : IDisposable
         Driver.Frame();
     }
 
+    /// <summary>The phone started one share intent: ACTION_SEND, text/plain, the subject, and a text naming the game's label and package.</summary>
+    public static void AssertOneShareIntent()
+    {
+        var intent = Assert.Single(AndroidPhone.StartedIntents);
+        Assert.Contains("act=android.intent.action.SEND typ=text/plain", intent);
+        Assert.Contains("android.intent.extra.SUBJECT=Game for You", intent);
+        Assert.Contains("android.intent.extra.TEXT=Hi! sharing you awesome game " + AndroidPhone.Label + ". https://market://details?id=" + AndroidPhone.PackageName, intent);
+    }
+
     /// <summary>An earlier player's submit to the leaderboard.</summary>
     public static void Submit(string name, string country, int score) =>
         new WWW("http://leaderboard.example/score/TopTenScore.aspx?Name=" + name + "&Country=" + country + "&Score=" + score);
