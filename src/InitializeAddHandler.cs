@@ -18,7 +18,7 @@ public class InitializeAddHandler : MonoBehaviour {
 	public static bool mIsApplicationFullVersion = false;
 	public static string mApplicationCode;
 	public static string mPackageName = ElnonorUtilityAndroid.GetPackageName();
-	public static string mBlockPageName = "templegame";
+	public static string mBlockPageName = "game";
 	
 	public static void StartSkipFullAdd(AddPosition aPosition, string aLevel)
 	{

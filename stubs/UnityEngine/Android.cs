@@ -14,8 +14,8 @@ namespace UnityEngine
     /// <summary>What the pretend phone holds, and the activities started on it.</summary>
     public static class AndroidPhone
     {
-        public const string PackageName = "com.example.templegame";
-        public const string Label = "Temple Game";
+        public const string PackageName = "com.example.game";
+        public const string Label = "Example Game";
         public static readonly List<string> StartedIntents = new List<string>();
         internal static readonly AndroidJavaObject activity = new AndroidJavaObject("android.app.Activity", true);
 
