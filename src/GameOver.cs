@@ -151,7 +151,7 @@ public class GameOver : MonoBehaviour {
 			if(!SubmitScore.isSubmitScorePopupIsOpen && !_mRateusPopup.IsRateUsShow)
 			{
 				// The flag fetch starts only after the score text has been parsed. _isFlagGet
-				// stays set until the link request succeeds, so it runs once.
+				// stays set, so it runs once.
 				if(_isAllScoreGot && !_isFlagGet)
 				{
 					_isFlagGet = true;
@@ -334,12 +334,13 @@ public class GameOver : MonoBehaviour {
 			string wwwText = www.text;
 			// The flag page returns the image URL as text, so a second request fetches the texture
 			// itself.
-			_isFlagGet = false;
+			_isFlagGet = true;
 			GetFlagTextureFromServer (wwwText);
 			
 		} else {
 			Debug.Log("WWW Error: "+ www.error);
 		}
+		www.Dispose();
 	}
 	
 	void GetFlagTextureFromServer (string str)
@@ -359,6 +360,7 @@ public class GameOver : MonoBehaviour {
 		} else {
 			Debug.Log("WWW Error: "+ www.error);
 		}
+		www.Dispose();
 	}
 	
 	/// <summary>
@@ -421,12 +423,12 @@ public class GameOver : MonoBehaviour {
 					
 					i++;
 				}
-				else if(!_isName && !_isCountry && charArray[i] != ReadChar && charArray[i] != '<' && charArray[i+1] != 'b' && charArray[i+2] != 'r' && charArray[i+3] != '/' && charArray[i+4] != '>')
+				else if(!_isName && !_isCountry && string.CompareOrdinal(str, i, "<br/>", 0, 5) != 0)
 				{
 					_TempString += charArray[i]+string.Empty;
 					i++;
 				}
-				else if(charArray[i] == '<' && charArray[i+1]== 'b' && charArray[i+2] == 'r' && charArray[i+3] == '/' && charArray [i+4] == '>')
+				else if(string.CompareOrdinal(str, i, "<br/>", 0, 5) == 0)
 				{
 					_GlobalScore = _TempString;
 					_TempString = string.Empty;
@@ -461,25 +463,25 @@ public class GameOver : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Strings longer than 12 keep 13 characters plus "..". Example: a 20-character name shows 15
+	/// Strings longer than 12 keep 12 characters plus "..". Example: a 20-character name shows 14
 	/// characters.
 	/// </summary>
 	public string maxString12(string str)
 	{
 		if(str.Length > 12)
 		{
-			return str.Substring(0,13)+"..";
+			return str.Substring(0,12)+"..";
 		}
 		return str;
 	}
 	/// <summary>
-	/// Strings longer than 16 keep 17 characters plus "..".
+	/// Strings longer than 16 keep 16 characters plus "..".
 	/// </summary>
 	public string maxString16(string str)
 	{
 		if(str.Length > 16)
 		{
-			return str.Substring(0,17)+"..";
+			return str.Substring(0,16)+"..";
 		}
 		return str;
 	}

@@ -274,8 +274,6 @@ public class ScoreScene : MonoBehaviour {
         string name = string.Empty;
         bool isGetname = true, isGetCountry = false;
         char delimeterHash = '#';
-        // The index only advances inside a matching branch. A character that matches none of them,
-        // such as a '#' after the country, leaves the loop stuck.
         for (int index = 0; index < array.Length; ) {
             if (array[index] != delimeterHash && isGetname) {
                 if (array[index] == '_') {
@@ -303,10 +301,10 @@ public class ScoreScene : MonoBehaviour {
                 isGetname = false;
                 isGetCountry = false;
                 index++;
-            } else if (!isGetname && !isGetCountry && array[index] != delimeterHash && array[index] != '<' && array[index + 1] != 'b' && array[index + 2] != 'r' && array[index + 3] != '/' && array[index + 4] != '>') {
+            } else if (!isGetname && !isGetCountry && string.CompareOrdinal(str, index, "<br/>", 0, 5) != 0) {
                 name += array[index];
                 index++;
-            } else if (array[index] == '<' && array[index + 1] == 'b' && array[index + 2] == 'r' && array[index + 3] == '/' && array[index + 4] == '>') {
+            } else if (string.CompareOrdinal(str, index, "<br/>", 0, 5) == 0) {
                 mScore[scoreIndex++] = name;
                 name = string.Empty;
                 isGetname = true;
@@ -361,6 +359,7 @@ public class ScoreScene : MonoBehaviour {
         } else {
             Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
     /// <summary>
     ///  To send WWW request to get Flag Texture.
@@ -389,6 +388,7 @@ public class ScoreScene : MonoBehaviour {
         } else {
             Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
     /// <summary>
     /// Convert first character to uppercase form string.
@@ -419,9 +419,9 @@ public class ScoreScene : MonoBehaviour {
     /// <param name="str"></param>
     /// <returns></returns>
     public string maxString12(string str) {
-        // Keeps 13 characters before the "..", so "Abcdefghijklmn" becomes "Abcdefghijklm..".
+        // Keeps 12 characters before the "..", so "Abcdefghijklmn" becomes "Abcdefghijkl..".
         if (str.Length > 12)
-            return str.Substring(0, 13) + "..";
+            return str.Substring(0, 12) + "..";
         else
             return str;
     }
@@ -431,10 +431,8 @@ public class ScoreScene : MonoBehaviour {
     /// <param name="str"></param>
     /// <returns></returns>
     public string maxString14(string str) {
-        // Keeps up to 15 characters before the "..", so a 14-character name is returned whole with
-        // ".." appended.
         if (str.Length > 13)
-            return str.Substring(0, Mathf.Min(15, str.Length)) + "..";
+            return str.Substring(0, 13) + "..";
         else
             return str;
     }

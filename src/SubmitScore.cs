@@ -231,7 +231,7 @@ public class SubmitScore : MonoBehaviour
     {
         if (str.Length > 12)
         {
-            return str.Substring(0, 13) + "..";
+            return str.Substring(0, 12) + "..";
         }
         return str;
     }
@@ -240,7 +240,7 @@ public class SubmitScore : MonoBehaviour
     {
         if (str.Length > 13)
         {
-            return str.Substring(0, 14) + "..";
+            return str.Substring(0, 13) + "..";
         }
         return str;
     }
@@ -249,7 +249,7 @@ public class SubmitScore : MonoBehaviour
     {
         if (str.Length > 18)
         {
-            return str.Substring(0, 19) + "..";
+            return str.Substring(0, 18) + "..";
         }
         return str;
     }

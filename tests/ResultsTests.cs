@@ -1,5 +1,7 @@
+using System;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +27,9 @@ public class ResultsTests
         foreach (var label in new[] { "Name : Zed Top", "Country : New Zealand", "Score : 500", "New : " + score.ToString("00000") + " ", "Best : " + score.ToString("00000") + " " })
             Assert.True(play.ShowsText(label), label + " missing:\n" + play.ScreenText());
         Assert.True(play.Shows("http://leaderboard.example/flags/New_Zealand.png".Replace("leaderboard.example", play.Server.BaseUrl.Substring(7))));
+        play.Server.Dispose();
+        play.Wait(1);
+        Assert.DoesNotContain(play.Printed, l => l.StartsWith("WWW Error"));
 
         play.Restart();
         play.ToMenu();
@@ -114,6 +119,25 @@ public class ResultsTests
     }
 
     [Fact]
+    public async Task A_leader_name_with_a_hash_leaves_the_results_and_the_score_screen_working()
+    {
+        using var play = new Play();
+        Play.Submit("Ann%23Lee", "India", 500);
+        await Task.Run(() =>
+        {
+            play.ToGameOver(0);
+            play.Back();
+            play.Wait(0.3f);
+            Assert.True(play.ShowsText("Name : Ann"), play.ScreenText());
+            play.Restart();
+            play.ToMenu();
+            play.TapTexture("Menu/2");
+            play.Wait(0.3f);
+            Assert.True(play.ShowsText("     Name : Ann"), play.ScreenText());
+        }).WaitAsync(TimeSpan.FromSeconds(60));
+    }
+
+    [Fact]
     public void Replay_starts_a_new_run_and_back_goes_to_the_menu()
     {
         using var play = new Play();
@@ -135,7 +159,7 @@ public class ResultsTests
     }
 
     [Fact]
-    public void Rate_us_from_the_results_opens_the_store_page_and_back_closes_it()
+    public void Rate_us_from_the_results_sends_a_suggestion_mail_and_back_closes_it()
     {
         using var play = new Play();
         play.ToGameOver(0);
@@ -143,8 +167,11 @@ public class ResultsTests
         play.Wait(0.2f);
         play.TapTexture("GameOver/3");
         Assert.True(play.Shows("rateus/bg"));
-        play.TapTexture("rateus/1");
-        Assert.Contains("OpenURL market://details?id=" + AndroidPhone.PackageName, play.Printed);
+        play.TapTexture("rateus/2");
+        Assert.Contains(play.Printed, l => l.StartsWith("OpenURL mailto:") && l.Contains("subject=Feedback%20for%20" + GameModel.PROJECT_NAME.Replace(" ", "%20")));
+        Driver.Frame();
+        Assert.True(play.Shows("GameOver/bg"));
+        play.TapTexture("GameOver/3");
         play.Back();
         Driver.Frame();
         Assert.True(play.Shows("GameOver/bg"));
