@@ -190,8 +190,7 @@ public class GamePlay : MonoBehaviour
 
 		// startMediaPlayer plays the mid sound after 5 s, but only if the game is still in the
 		// playing state.
-		var mThread1 = new Thread( startMediaPlayer );
-		mThread1.Start();
+		StartCoroutine( startMediaPlayer() );
 
 		var mThread2 = new Thread( particlesFun );
 		mThread2.Start();
@@ -199,8 +198,7 @@ public class GamePlay : MonoBehaviour
 		// This repeats every 40 s until Escape clears mSecondPlayerHandler. For the first 20 s the
 		// mid source plays at full volume. After that it drops to 0.5 while the last sound plays
 		// for the next 20 s.
-		var mThread3 = new Thread( startMediaPlayerAfter30Sec );
-		mThread3.Start();
+		StartCoroutine( startMediaPlayerAfter30Sec() );
 
 		GameObject _GoStart = GameObject.FindGameObjectWithTag( "StartSound" );
 		mStartSound     = _GoStart.GetComponent<AudioPlayer>();
@@ -260,11 +258,12 @@ public class GamePlay : MonoBehaviour
 	}
 
 	/// <summary>
-	/// This runs on its own thread. The 5000 ms wait lets the start sound play first.
+	/// This runs as a coroutine, on the main thread that the audio calls need. The 5 s wait lets
+	/// the start sound play first.
 	/// </summary>
-	private void startMediaPlayer()
+	private IEnumerator startMediaPlayer()
 	{
-		Thread.Sleep(5000);
+		yield return new WaitForSeconds( 5 );
 
 		if (GameModel._GameState == GameModel.GameState.GameStatePlaying)
 		{
@@ -272,11 +271,11 @@ public class GamePlay : MonoBehaviour
 		}
 	}
 
-	private void startMediaPlayerAfter30Sec()
+	private IEnumerator startMediaPlayerAfter30Sec()
 	{
 		while (mSecondPlayerHandler)
 		{
-			Thread.Sleep( 20000);
+			yield return new WaitForSeconds( 20 );
 			if( mLastSound != null )
 			{
 				mAudioSource.volume = 0.5f;
@@ -286,7 +285,7 @@ public class GamePlay : MonoBehaviour
 					mLastSound.PlaySound();
 				}
 			}
-			Thread.Sleep( 20000);
+			yield return new WaitForSeconds( 20 );
 
 			if( mLastSound != null )
 			{
@@ -998,7 +997,7 @@ public class GamePlay : MonoBehaviour
 
 	private IEnumerator InitializeLife( float delay )
 	{
-		yield return new WaitForSeconds( 30.0f );
+		yield return new WaitForSeconds( delay );
 		if( mLifeHandler )
 		{
 			_mLife.setPosition();

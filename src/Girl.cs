@@ -41,8 +41,8 @@ public class Girl : MonoBehaviour {
 		// The black rect is the lane-wide hit area, a quarter of the screen minus 25 scaled units.
 		_mBlackRect = new Rect(_GirlRect.x,_mGirl_Y_Pos, Screen.width/4+ -Scale.SetX(25), h/2);
 		
-		SetPosition();
 		ResetController();
+		SetPosition();
 	}
 	
 	public void ResetController()

@@ -30,7 +30,7 @@ public class scroll : MonoBehaviour {
 		// Wraps once the offset reaches 2 so the float stays small; the texture repeats, so the
 		// jump does not show.
 		if(offset.y >= 2.0f)
-			_mBgSpeed = _mSpeedConst;
+			_mBgSpeed -= 2.0f;
 	}
 	
 }

@@ -19,6 +19,18 @@ public class GamePlayTests
     }
 
     [Fact]
+    public void With_sound_the_mid_music_starts_at_five_seconds_and_the_last_sound_joins_at_twenty_at_half_volume()
+    {
+        using var play = new Play(3);
+        play.ToGamePlay(sound: true);
+        play.Steer("none", () => false, 5.1f);
+        Assert.Contains("sound mMidSound._Sound", play.Printed);
+        play.Steer("none", () => false, 15);
+        Assert.Contains("sound LastSound._Sound", play.Printed);
+        Assert.Equal(0.5f, GameObject.FindGameObjectWithTag("mMidSound").GetComponent<AudioSource>().volume);
+    }
+
+    [Fact]
     public void Taps_move_the_girl_one_lane_left_or_right_and_the_middle_toggles_the_inner_lanes()
     {
         using var play = new Play();
