@@ -122,7 +122,7 @@ public class ElnonorUtilityAndroid {
 	{
 		string subject = "Game for You";
 		
-		string body = "Hi! sharing you awesome game "+GetGameName()+". https://market://details?id="+GetPackageName();
+		string body = "Hi! sharing you awesome game "+GetGameName()+". https://play.google.com/store/apps/details?id="+GetPackageName();
 		
 		mIsProcessing = true;
 		// Waits until the end of the frame before building the intent, so the share happens after

@@ -50,7 +50,7 @@ public class Menu : MonoBehaviour {
         mButtonSoundOk = new GuiButton("Menu/Popup/yes", 0f, 0f, BUTTON_ID_OK);
         mButtonSoundNo = new GuiButton("Menu/Popup/no", 0f, 0f, BUTTON_ID_NO);
 
-        mButtonSoundOk.X = _RectPopup.x + Scale.SetY(40f);
+        mButtonSoundOk.X = _RectPopup.x + Scale.SetX(40f);
         mButtonSoundOk.Y = _RectPopup.yMax - mButtonSoundOk.Height - Scale.SetY(30f);
 
         mButtonSoundNo.X = _RectPopup.xMax - mButtonSoundNo.Width - Scale.SetX(40f);
@@ -332,7 +332,7 @@ public class Menu : MonoBehaviour {
     /// <returns></returns>
     public IEnumerator ShareScreenshot() {
         string subject = "Game for You";
-        string body = "Hi! sharing you awesome game " + ElnonorUtilityAndroid.GetGameName() + ". https://market://details?id=" + ElnonorUtilityAndroid.GetPackageName();
+        string body = "Hi! sharing you awesome game " + ElnonorUtilityAndroid.GetGameName() + ". https://play.google.com/store/apps/details?id=" + ElnonorUtilityAndroid.GetPackageName();
         mIsProcessing = true;
         yield return new WaitForEndOfFrame();
         if (!Application.isEditor) {

@@ -91,6 +91,7 @@ public class RateusPopup : MonoBehaviour {
 	    string url = "market://details?id="+InitializeAddHandler.mPackageName;
 		
 		Application.OpenURL (url);
+		IsRateUsShow = false;
 	}
 	
 	void ButtonSuggestionClick(int id)

@@ -44,7 +44,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Rate_us_like_opens_the_store_page_and_suggestion_a_mail()
+    public void Rate_us_like_opens_the_store_page_and_closes_the_prompt_for_good()
     {
         using var play = new Play();
         play.ToMenu();
@@ -53,10 +53,8 @@ public class MenuTests
         play.TapTexture("rateus/1");
         Assert.Contains("OpenURL market://details?id=" + AndroidPhone.PackageName, play.Printed);
         Assert.Equal(1000, PlayerPrefs.GetInt("rate"));
-        play.TapTexture("rateus/2");
-        Assert.Contains(play.Printed, l => l.StartsWith("OpenURL mailto:") && l.Contains("subject=Feedback%20for%20" + GameModel.PROJECT_NAME.Replace(" ", "%20")));
         Driver.Frame();
-        Assert.True(play.Shows("Menu/1"));
+        Assert.True(play.Shows("Menu/1") && !play.Shows("rateus/bg"));
 
         play.Restart();
         play.ToMenu(keepRateUs: true);

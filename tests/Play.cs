@@ -97,7 +97,7 @@ public class Play : IDisposable
         var intent = Assert.Single(AndroidPhone.StartedIntents);
         Assert.Contains("act=android.intent.action.SEND typ=text/plain", intent);
         Assert.Contains("android.intent.extra.SUBJECT=Game for You", intent);
-        Assert.Contains("android.intent.extra.TEXT=Hi! sharing you awesome game " + AndroidPhone.Label + ". https://market://details?id=" + AndroidPhone.PackageName, intent);
+        Assert.Contains("android.intent.extra.TEXT=Hi! sharing you awesome game " + AndroidPhone.Label + ". https://play.google.com/store/apps/details?id=" + AndroidPhone.PackageName, intent);
     }
 
     /// <summary>An earlier player's submit to the leaderboard.</summary>
