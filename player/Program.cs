@@ -21,7 +21,7 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
             Run(line.Trim());
-        // The game's music threads are foreground threads: the process ends here, as the phone would end the app.
+        // The game's particle threads are foreground threads: the process ends here, as the phone would end the app.
         Environment.Exit(0);
     }
 

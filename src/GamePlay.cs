@@ -606,7 +606,7 @@ public class GamePlay : MonoBehaviour
 		}
 		else if( GameModel._GameState == GameModel.GameState.GameStateGameOver )
 		{
-			// Stopped every frame in game over, because the music threads may still start a sound.
+			// Stopped every frame in game over, while the music coroutines are still running.
 			mMidSound.StopSound();
 			mLastSound.StopSound();
 			mStartSound.StopSound();

@@ -12,7 +12,6 @@ namespace UnityEngine
     public static class Driver
     {
         internal const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        static readonly object printLock = new object();
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static string pendingLevel;
         internal static List<Draw> draws = new List<Draw>();
@@ -24,23 +23,13 @@ namespace UnityEngine
         public static string LoadedLevel { get; private set; }
         public static IReadOnlyList<Draw> Draws => draws;
 
-        /// <summary>Everything printed since the last reset; the game's music threads print too.</summary>
-        public static IReadOnlyList<string> Printed
-        {
-            get
-            {
-                lock (printLock)
-                    return printed.ToList();
-            }
-        }
+        /// <summary>Everything printed since the last reset.</summary>
+        public static IReadOnlyList<string> Printed => printed;
 
         public static void Print(string line)
         {
-            lock (printLock)
-            {
-                Console.WriteLine(line);
-                printed.Add(line);
-            }
+            Console.WriteLine(line);
+            printed.Add(line);
         }
 
         /// <summary>Sets the screen size; only before the game's classes load.</summary>
@@ -56,8 +45,7 @@ namespace UnityEngine
             Objects.Clear();
             routines.Clear();
             draws.Clear();
-            lock (printLock)
-                printed.Clear();
+            printed.Clear();
             AndroidPhone.StartedIntents.Clear();
             pendingLevel = LoadedLevel = null;
             Time.frame = 0;
