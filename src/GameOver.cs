@@ -439,6 +439,9 @@ public class GameOver : MonoBehaviour {
 					break;
 				}
 			}
+			// A score with no <br/> after it is still kept.
+			if(!_isName && !_isCountry)
+				_GlobalScore = _TempString;
 		
 		_isAllScoreGot = true;
 	}

@@ -312,6 +312,9 @@ public class ScoreScene : MonoBehaviour {
                 index = index + 5;
             }
         }
+        // A last score with no <br/> after it is still kept.
+        if (!isGetname && !isGetCountry)
+            mScore[scoreIndex] = name;
         // Restarts the flag downloads from the first entry each time a leaderboard is parsed.
         mFlagIndex = 0;
         _isAllScoreGot = true;
