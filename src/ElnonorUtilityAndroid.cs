@@ -36,17 +36,13 @@ public class ElnonorUtilityAndroid {
 		AndroidJavaObject unityActivity = GetUnityActivity();
         if (unityActivity != null) 
 		{
-			// This value is never used; the lookup below passes GET_ACTIVITIES.
-			int PackageInfoGetMetaData = (new AndroidJavaClass("android.content.pm.PackageManager")).GetStatic<int>("GET_META_DATA");
-					
-			
 			AndroidJavaObject packageManager = unityActivity.Call<AndroidJavaObject>("getPackageManager");
 			int countGetActivities = (new AndroidJavaClass("android.content.pm.PackageManager")).GetStatic<int>("GET_ACTIVITIES");
 			try
 			{
 				// getPackageInfo throws when the package is absent, so the catch is the way a
 				// missing package is reported.
-				AndroidJavaObject packageInfoObj = packageManager.Call<AndroidJavaObject>("getPackageInfo",new object[2] {aPackageName, countGetActivities});
+				packageManager.Call<AndroidJavaObject>("getPackageInfo",new object[2] {aPackageName, countGetActivities});
 				return true;
 			}
 			catch

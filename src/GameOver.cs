@@ -309,7 +309,7 @@ public class GameOver : MonoBehaviour {
 			string url = _FlagPageUrl +RemoveSpace(_GlobalCountry) + "&count="+Time.time;
 			WWW www = new WWW(url.Trim());
 			
-			Coroutine co = StartCoroutine(WaitForRequestFlagLink(www));
+			StartCoroutine(WaitForRequestFlagLink(www));
 		}
 	}
 	
@@ -318,7 +318,6 @@ public class GameOver : MonoBehaviour {
 		// '#' and spaces are replaced because '#' would start a URL fragment and a space would
 		// break the query.
 		string SpaceLess = str.Replace('#' , '_');
-		SpaceLess = SpaceLess.Replace('#' , '_');
 		SpaceLess = SpaceLess.Replace(' ' , '_');
 		return SpaceLess;
 	}
@@ -393,7 +392,7 @@ public class GameOver : MonoBehaviour {
 					if(charArray[i] == '_')
 						_TempString += ' ';
 					else
-						_TempString += charArray[i]+string.Empty;
+						_TempString += charArray[i];
 					i++;
 				}
 				else if(charArray[i] == ReadChar && _isName)
@@ -410,7 +409,7 @@ public class GameOver : MonoBehaviour {
 					if(charArray[i] == '_')
 						_TempString += ' ';
 					else
-						_TempString += charArray[i]+string.Empty;
+						_TempString += charArray[i];
 					i++;
 				}
 				else if(charArray[i] == ReadChar && _isCountry)
@@ -425,7 +424,7 @@ public class GameOver : MonoBehaviour {
 				}
 				else if(!_isName && !_isCountry && string.CompareOrdinal(str, i, "<br/>", 0, 5) != 0)
 				{
-					_TempString += charArray[i]+string.Empty;
+					_TempString += charArray[i];
 					i++;
 				}
 				else if(string.CompareOrdinal(str, i, "<br/>", 0, 5) == 0)
@@ -452,8 +451,7 @@ public class GameOver : MonoBehaviour {
 		{
         	// Only the first character is uppercased. An empty or null input shows "Not Found"
         	// instead.
-        	string str = (input.Substring(0,1).ToString()).ToUpper() + input.Substring(1,input.Length - 1);
-        	return str;
+        	return input.Substring(0,1).ToUpper() + input.Substring(1,input.Length - 1);
 		}
 		else
 			return "Not Found";
@@ -462,7 +460,7 @@ public class GameOver : MonoBehaviour {
 	string ReplaceSpaceAndOtherSymbol(string str)
 	{
 		string SpaceLess = str.Replace('#','_');
-		return SpaceLess = SpaceLess.Replace(' ','_');
+		return SpaceLess.Replace(' ','_');
 	}
 	
 	/// <summary>

@@ -355,9 +355,7 @@ public class GamePlay : MonoBehaviour
 
 		_mScoreBarTexture    = Resources.Load( "GamePlay/TopBar" ) as Texture2D;
 
-		float width         = Screen.width;
-
-		_mScoreBarRect       = new Rect( 0, 0, width, Scale.SetY( 40 ) );
+		_mScoreBarRect       = new Rect( 0, 0, Screen.width, Scale.SetY( 40 ) );
 
 		_mLifeTexture        = Resources.Load( "GamePlay/life" ) as Texture2D;
 		_mLifeLostTexture    = Resources.Load( "GamePlay/lifep" ) as Texture2D;

@@ -39,7 +39,7 @@ public class Girl : MonoBehaviour {
 
 		_GirlRect = new Rect(Screen.width/2, _mGirl_Y_Pos, w, h);
 		// The black rect is the lane-wide hit area, a quarter of the screen minus 25 scaled units.
-		_mBlackRect = new Rect(_GirlRect.x,_mGirl_Y_Pos, Screen.width/4+ -Scale.SetX(25), h/2);
+		_mBlackRect = new Rect(_GirlRect.x,_mGirl_Y_Pos, Screen.width/4 - Scale.SetX(25), h/2);
 		
 		ResetController();
 		SetPosition();

@@ -26,7 +26,7 @@ public class GuiButton{
 		ButtonId = buttonId;
 		// The size comes from the texture scaled to the screen; the position starts at the origin
 		// and is set later through X and Y.
-		_RectButton = new Rect(0*1, 0*1, Scale.SetX(_ButtonNormal.width), Scale.SetY(_ButtonNormal.height));
+		_RectButton = new Rect(0, 0, Scale.SetX(_ButtonNormal.width), Scale.SetY(_ButtonNormal.height));
 	}
 	
 	public GuiButton(Texture2D normal, Texture2D pressed, float x, float y, int buttonId)

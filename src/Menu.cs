@@ -105,8 +105,7 @@ public class Menu : MonoBehaviour {
                 break;
 
             case BUTTON_ID_STORE:
-                string rURI = "http://store.example/UC.ASPX?type=2";
-                Application.OpenURL(rURI);
+                Application.OpenURL("http://store.example/UC.ASPX?type=2");
                 break;
 
             case BUTTON_ID_SCORE:

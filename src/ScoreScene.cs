@@ -329,9 +329,9 @@ public class ScoreScene : MonoBehaviour {
         } else {
             // Spaces and '#' in the country name become underscores. The time parameter makes each
             // request a distinct URL.
-            string flagWWWUrl = _FlagPageUrl + RemoveSpace(mCountry[mFlagIndex]) + "&count=" + Time.time; ;
+            string flagWWWUrl = _FlagPageUrl + RemoveSpace(mCountry[mFlagIndex]) + "&count=" + Time.time;
             WWW wwwFlagLink = new WWW(flagWWWUrl.Trim());
-            Coroutine _coroutine = StartCoroutine(WaitForRequestFlagLink(wwwFlagLink));
+            StartCoroutine(WaitForRequestFlagLink(wwwFlagLink));
         }
     }
     /// <summary>
@@ -341,7 +341,6 @@ public class ScoreScene : MonoBehaviour {
     /// <returns></returns>
     string RemoveSpace(string str) {
         string result = str.Replace('#', '_');
-        result = result.Replace('#', '_');
         result = result.Replace(' ', '_');
         return result;
     }
@@ -401,8 +400,7 @@ public class ScoreScene : MonoBehaviour {
     string FirstCharToUpper(string input) {
         if (!string.IsNullOrEmpty(input)) {
             // Empty or null input is shown as "Not Found".
-            string _first = input.Substring(0, 1).ToString().ToUpper() + input.Substring(1, input.Length - 1);
-            return _first;
+            return input.Substring(0, 1).ToUpper() + input.Substring(1, input.Length - 1);
         } else {
             return "Not Found";
         }
@@ -414,7 +412,7 @@ public class ScoreScene : MonoBehaviour {
     /// <returns></returns>
     string ReplaceSpaceAndOtherSymbol(string str) {
         str = str.Replace('#', '_');
-        return str = str.Replace(' ', '_');
+        return str.Replace(' ', '_');
     }
     /// <summary>
     /// shorten a string longer than 12 characters

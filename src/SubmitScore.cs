@@ -50,9 +50,9 @@ public class SubmitScore : MonoBehaviour
         LoadTexture();
         _TextureFlag = _TextureFlagThumb;
         FontScore = new GUIStyle();
-        FontScore.fontSize = (int)((25 * _ScreenWidth) / 480);
+        FontScore.fontSize = (25 * _ScreenWidth) / 480;
         FontLabel = new GUIStyle();
-        FontLabel.fontSize = (int)((21 * _ScreenWidth) / 480);
+        FontLabel.fontSize = (21 * _ScreenWidth) / 480;
         float width, height;
         width = Scale.SetX(_TexturePopup.width);
         height = Scale.SetY(_TexturePopup.height);
@@ -257,13 +257,13 @@ public class SubmitScore : MonoBehaviour
     string RemoveSpaceAndOtherSymbol(string str)
     {
         str = str.Replace('#', ' ');
-        return str = str.Replace('_', ' ');
+        return str.Replace('_', ' ');
     }
 
     string FirstCharToUpper(string input)
     {
         if (!System.String.IsNullOrEmpty(input))
-            return input.Substring(0, 1).ToString().ToUpper() + input.Substring(1, input.Length - 1);
+            return input.Substring(0, 1).ToUpper() + input.Substring(1, input.Length - 1);
         else
             return "Not Found";
     }
@@ -364,7 +364,6 @@ public class SubmitScore : MonoBehaviour
 
 				if (Input.touchCount > 0) {
 					Touch touch = Input.GetTouch (0);
-					Vector2 cummulativeDelta = new Vector2 (touch.position.x, Screen.height - touch.position.y);
 					switch (touch.phase) {
 					case TouchPhase.Began:
 						break;
@@ -399,8 +398,7 @@ public class SubmitScore : MonoBehaviour
     string RemoveSpace(string str)
     {
         str = str.Replace('#', '_');
-        str = str.Replace('#', '_');
-        return str = str.Replace(' ', '_');
+        return str.Replace(' ', '_');
     }
 
     IEnumerator WaitForRequestFlagLink(WWW www)
@@ -433,7 +431,6 @@ public class SubmitScore : MonoBehaviour
         if (www.error == null)
         {
             www.LoadImageIntoTexture(_TextureFlag);
-            string tempDate = www.text;
             Debug.Log("WWW Ok!: " + www.text);
         }
         else

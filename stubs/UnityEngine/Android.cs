@@ -22,7 +22,6 @@ namespace UnityEngine
         internal static readonly Dictionary<string, object> statics = new Dictionary<string, object>
         {
             ["com.unity3d.player.UnityPlayer.currentActivity"] = activity,
-            ["android.content.pm.PackageManager.GET_META_DATA"] = 128,
             ["android.content.pm.PackageManager.GET_ACTIVITIES"] = 1,
             ["android.content.Intent.ACTION_SEND"] = "android.intent.action.SEND",
             ["android.content.Intent.EXTRA_TITLE"] = "android.intent.extra.TITLE",
