@@ -384,10 +384,10 @@ public class GameOver : MonoBehaviour {
 			bool _isCountry = false;
 			
 			
-			char ReadChar = '#';
+			char delimiterHash = '#';
 			for(int i = 0;i < charArray.Length;)
 			{
-				if(charArray[i] != ReadChar && _isName)
+				if(charArray[i] != delimiterHash && _isName)
 				{
 					if(charArray[i] == '_')
 						_TempString += ' ';
@@ -395,7 +395,7 @@ public class GameOver : MonoBehaviour {
 						_TempString += charArray[i];
 					i++;
 				}
-				else if(charArray[i] == ReadChar && _isName)
+				else if(charArray[i] == delimiterHash && _isName)
 				{
 					_GlobalName = _TempString;
 					_TempString = string.Empty;
@@ -404,7 +404,7 @@ public class GameOver : MonoBehaviour {
 					
 					i++;
 				}
-				else if(charArray[i] != ReadChar && _isCountry)
+				else if(charArray[i] != delimiterHash && _isCountry)
 				{
 					if(charArray[i] == '_')
 						_TempString += ' ';
@@ -412,7 +412,7 @@ public class GameOver : MonoBehaviour {
 						_TempString += charArray[i];
 					i++;
 				}
-				else if(charArray[i] == ReadChar && _isCountry)
+				else if(charArray[i] == delimiterHash && _isCountry)
 				{
 					_GlobalCountry = _TempString;
 					

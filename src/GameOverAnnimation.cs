@@ -11,7 +11,7 @@ public class GameOverAnnimation
     private bool mAnnimation = true;
 
     private float width;
-    private bool sqiz ;
+    private bool isSqueezed ;
     public GameOverAnnimation(string s)
     {
         mTextureName = Resources.Load<Texture2D>("GamePlay/" + s);
@@ -50,7 +50,7 @@ public class GameOverAnnimation
                 // Not an else, so shrinking starts on the same update the slide ends.
                 if (!movedown)
                 {
-                    if (!sqiz)
+                    if (!isSqueezed)
                     {
                         mRectName.width -=Scale.SetX(5);
                         mRectName.height -= Scale.SetY(5);
@@ -60,11 +60,11 @@ public class GameOverAnnimation
                         // With width 400 the shrink stops once width drops below 300.
                         if (mRectName.width < width/2 +100)
                         {
-                            sqiz = true;
+                            isSqueezed = true;
                         }
                     }
 
-                    if (sqiz)
+                    if (isSqueezed)
                     {
 
                         mRectName.width += Scale.SetX(5);

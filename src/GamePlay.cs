@@ -100,7 +100,7 @@ public class GamePlay : MonoBehaviour
 	private bool isColor1;
 	private bool isColor2;
 	private bool isColor3;
-	private bool mIsAtTopSPeed;
+	private bool mIsAtTopSpeed;
 	private float temp;
 	private int cun;
 
@@ -143,7 +143,7 @@ public class GamePlay : MonoBehaviour
 		_mShowParticles    = false;
 		_mGirlGetLife      = false;
 		_mIsGameFailed     = false;
-		mIsAtTopSPeed      = false;
+		mIsAtTopSpeed      = false;
 		_mTimerUpForTimeSlower   = 0;
 
 		_mParticleDuration = 0;
@@ -198,7 +198,7 @@ public class GamePlay : MonoBehaviour
 		// This repeats every 40 s until Escape clears mSecondPlayerHandler. For the first 20 s the
 		// mid source plays at full volume. After that it drops to 0.5 while the last sound plays
 		// for the next 20 s.
-		StartCoroutine( startMediaPlayerAfter30Sec() );
+		StartCoroutine( startMediaPlayerAfter20Sec() );
 
 		GameObject _GoStart = GameObject.FindGameObjectWithTag( "StartSound" );
 		mStartSound     = _GoStart.GetComponent<AudioPlayer>();
@@ -271,7 +271,7 @@ public class GamePlay : MonoBehaviour
 		}
 	}
 
-	private IEnumerator startMediaPlayerAfter30Sec()
+	private IEnumerator startMediaPlayerAfter20Sec()
 	{
 		while (mSecondPlayerHandler)
 		{
@@ -442,7 +442,7 @@ public class GamePlay : MonoBehaviour
 				// Speed-up step: every _k_BG_SPEED_INC_DURATION seconds, background movement rises
 				// by 0.001 until it reaches 0.02. After that, the whole ramp stops for the rest of
 				// the run.
-				if( !mIsAtTopSPeed )
+				if( !mIsAtTopSpeed )
 				{
 					GameModel.mBG_SPEED_TIMER += Time.deltaTime;
 					if( GameModel.mBG_SPEED_TIMER >= GameModel._k_BG_SPEED_INC_DURATION )
@@ -455,7 +455,7 @@ public class GamePlay : MonoBehaviour
 						}
 						else
 						{
-							mIsAtTopSPeed = true;
+							mIsAtTopSpeed = true;
 						}
 						// Each object speed has its own cap: gift 15, life 12, cutter 15, slower
 						// 11. The life spawn delay shrinks by 10 while it is above 10.
@@ -483,7 +483,7 @@ public class GamePlay : MonoBehaviour
 				if( ( GameModel._k_LIFE_COUNTER > 0 ) && ( !mLifeHandler ) )
 				{
 					mLifeHandler = true;
-					_mLife.SetVisiblilty( true );
+					_mLife.SetVisibility( true );
 					StartCoroutine( "InitializeLife", GameModel._k_LIFE_INI_TIME );
 				}
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Extra-life pickup; it is drawn only after SetVisiblilty(true) and hides itself again on reset at
+/// Extra-life pickup; it is drawn only after SetVisibility(true) and hides itself again on reset at
 /// the bottom.
 /// </summary>
 public class Life : MonoBehaviour {
@@ -43,7 +43,7 @@ public class Life : MonoBehaviour {
 		_mLIFE_EVENT();
 	}
 
-	public void SetVisiblilty(bool aVisibility)
+	public void SetVisibility(bool aVisibility)
 	{
 		mShowLife = aVisibility;
 	}

@@ -74,7 +74,7 @@ public class ScoreScene : MonoBehaviour {
             _BestScore = 0;
         }
         LoadButton();
-        GetSCoreData();
+        GetScoreData();
     }
     #region button
     /// <summary>
@@ -136,7 +136,7 @@ public class ScoreScene : MonoBehaviour {
                     string playerName = FirstCharToUpper(mName[0]);
                     playerName = maxString12(playerName);
                     string playerScore = mScore[0];
-                    string countryName = maxString14(FirstCharToUpper(mCountry[0]));
+                    string countryName = maxString13(FirstCharToUpper(mCountry[0]));
                     GUI.Label(new Rect(Scale.SetX(70), Scale.SetY(315), Scale.SetX(200), Scale.SetY(60)), "<color=White>     Name : " + playerName + "</color>", FontScore);
                     GUI.Label(new Rect(Scale.SetX(70), Scale.SetY(395), Scale.SetX(200), Scale.SetY(60)), "<color=White>Country : " + countryName + "</color>", FontScore);
                     GUI.Label(new Rect(Scale.SetX(70), Scale.SetY(357), Scale.SetX(200), Scale.SetY(60)), "<color=White>   Score : " + playerScore + "</color>", FontScore);
@@ -246,7 +246,7 @@ public class ScoreScene : MonoBehaviour {
             }
         }
     }
-    void GetSCoreData() {
+    void GetScoreData() {
         WWW localScopelink = new WWW(GetScoreLink());
         StartCoroutine(WaitForRequest(localScopelink));
     }
@@ -270,33 +270,33 @@ public class ScoreScene : MonoBehaviour {
             return;
         Debug.Log("Score Screen" + str);
         char[] array = str.ToCharArray();
-        int nameIndex = 0, scoreIndex = 0, countyIndex = 0;
+        int nameIndex = 0, scoreIndex = 0, countryIndex = 0;
         string name = string.Empty;
         bool isGetname = true, isGetCountry = false;
-        char delimeterHash = '#';
+        char delimiterHash = '#';
         for (int index = 0; index < array.Length; ) {
-            if (array[index] != delimeterHash && isGetname) {
+            if (array[index] != delimiterHash && isGetname) {
                 if (array[index] == '_') {
                     name += ' ';
                 } else {
                     name += array[index];
                 }
                 index++;
-            } else if (array[index] == delimeterHash && isGetname) {
+            } else if (array[index] == delimiterHash && isGetname) {
                 mName[nameIndex++] = name;
                 name = string.Empty;
                 isGetname = false;
                 isGetCountry = true;
                 index++;
-            } else if (array[index] != delimeterHash && isGetCountry) {
+            } else if (array[index] != delimiterHash && isGetCountry) {
                 if (array[index] == '_') {
                     name += ' ';
                 } else {
                     name += array[index];
                 }
                 index++;
-            } else if (array[index] == delimeterHash && isGetCountry) {
-                mCountry[countyIndex++] = name;
+            } else if (array[index] == delimiterHash && isGetCountry) {
+                mCountry[countryIndex++] = name;
                 name = string.Empty;
                 isGetname = false;
                 isGetCountry = false;
@@ -431,7 +431,7 @@ public class ScoreScene : MonoBehaviour {
     /// </summary>
     /// <param name="str"></param>
     /// <returns></returns>
-    public string maxString14(string str) {
+    public string maxString13(string str) {
         if (str.Length > 13)
             return str.Substring(0, 13) + "..";
         else

@@ -104,7 +104,7 @@ public class SubmitScore : MonoBehaviour
         {
             mCountryName = "Not Found";
             //Retriving Country from Server
-            GetCountryNameFromSever();
+            GetCountryNameFromServer();
         }
         _RectFlag = new Rect(_RectPopup.xMax - Scale.SetX(120), Scale.SetY(350), Scale.SetX(90), Scale.SetY(70));
     }
@@ -440,7 +440,7 @@ public class SubmitScore : MonoBehaviour
     }
 
     //Getting Country Name now
-    void GetCountryNameFromSever()
+    void GetCountryNameFromServer()
     {
         string link = "http://leaderboard.example/score/TopTenScore.aspx?ScoreModule=1";
         WWW www = new WWW(link);
