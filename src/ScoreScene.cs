@@ -262,7 +262,7 @@ public class ScoreScene : MonoBehaviour {
         }
     }
     /// <summary>
-    /// parse the http string that we got to give name,score,cutry
+    /// parse the http string that we got to give name,score,country
     /// </summary>
     /// <param name="str"></param>
     public void GetAllNameScoreAndCountry(string str) {

@@ -1,4 +1,4 @@
-/*A simple createDate a Submit Screen that look likes a popup where player gets to key into the field to his/her preference on the Leaderboard*/
+/*A simple Submit Screen that looks like a popup where player gets to key into the field to his/her preference on the Leaderboard*/
 
 using System.Collections;
 using UnityEngine;
